@@ -50,20 +50,4 @@ namespace FileBackup
 		}
 	}
 
-	public class ErrorEventParams : EventArgs
-	{
-		private readonly string err;
-
-		public ErrorEventParams(string err)
-		{
-			this.err = err;
-		}
-
-		public string Error
-		{
-			get {return err;}
-		}
-
-	}
-
 }
