@@ -58,14 +58,18 @@ namespace AutoBackup
 
         private void Monitor()
         {
-            // ValidConfig must run first: it sets installPath, which NotifyUser uses to build
-            // every report path.
-            if (ValidConfig() && !(AutoBackupRunning()))
+            // The check repeats until OnStop aborts the thread.
+            while (true)
             {
-                NotifyUser();
+                // ValidConfig must run first: it sets installPath, which NotifyUser uses to build
+                // every report path.
+                if (ValidConfig() && !(AutoBackupRunning()))
+                {
+                    NotifyUser();
+                }
+                // 300000 ms is 5 minutes.
+                Thread.Sleep(300000);
             }
-            // 300000 ms is 5 minutes.
-            Thread.Sleep(300000);
         }
 
         private bool ValidConfig()
