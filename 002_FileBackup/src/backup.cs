@@ -138,7 +138,8 @@ namespace FileBackup
         }
       }
 
-      if (!skipReport) {
+      // Without a DEST line there is nothing to prune or report, so the pass ends here.
+      if (!skipReport && backupDest != "") {
         if (uInterface){
           StatusEventParams sep1 = new StatusEventParams(2, "");
 				  OnStatusEvent(sep1);
@@ -198,7 +199,8 @@ namespace FileBackup
 
 		/// <summary>
 		/// Reads the profile into backupList and copies each entry. Returns true only when a copy
-		/// hit a missing drive; a missing destination returns false.
+		/// hit a missing drive; a missing destination raises the error event (with a user interface)
+		/// and returns false, and StartBackup then ends the pass without pruning.
 		/// </summary>
 		private bool BackupFiles()
 		{
