@@ -59,12 +59,22 @@ public class AutoBackupMonitorTests : IDisposable
         Assert.True(SpinWait.SpinUntil(() => Process.GetProcessesByName("AutoBackup").Length > 0, 5000));
     }
 
-    /// <summary>Starts the service and waits until its thread has made the first check and sleeps.</summary>
+    /// <summary>
+    /// Starts the service and waits until its thread has made the first check: it then sleeps for
+    /// five minutes, so it is seen waiting throughout one second.
+    /// </summary>
     void StartServiceAndWaitForFirstCheck()
     {
         Call("OnStart", new object[] { new string[0] });
         Thread monitor = (Thread)typeof(AutoBackupMonitor).GetField("MonitorThread", Private).GetValue(service);
-        Assert.True(SpinWait.SpinUntil(() => (monitor.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0, 10000));
+        DateTime waitingSince = DateTime.MaxValue;
+        Assert.True(SpinWait.SpinUntil(() =>
+        {
+            Thread.Sleep(20);
+            if ((monitor.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0) waitingSince = DateTime.MaxValue;
+            else if (waitingSince == DateTime.MaxValue) waitingSince = DateTime.Now;
+            return DateTime.Now - waitingSince > TimeSpan.FromSeconds(1);
+        }, 15000));
     }
 
     [Fact]

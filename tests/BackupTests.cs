@@ -80,8 +80,10 @@ public class BackupTests : IDisposable
         string copyB = Path.Combine(dest, "src", "sub", "b.txt");
         File.WriteAllText(copyA, "same age");
         File.WriteAllText(copyB, "older");
-        File.SetLastWriteTime(copyA, File.GetLastWriteTime(Path.Combine(root, "src", "a.txt")));
-        File.SetLastWriteTime(copyB, DateTime.Now.AddDays(-1));
+        DateTime sourceTime = new DateTime(2026, 1, 1, 12, 0, 0);
+        File.SetLastWriteTime(Path.Combine(root, "src", "a.txt"), sourceTime);
+        File.SetLastWriteTime(copyA, sourceTime);
+        File.SetLastWriteTime(copyB, sourceTime.AddDays(-1));
 
         NewBackup("FOLDER: ..\\src\nDEST: " + dest + "\n").StartBackup();
 
