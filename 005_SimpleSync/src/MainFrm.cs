@@ -503,6 +503,10 @@ namespace SimpleSync
             folder_b_args._form = this;
             folder_b_args._path = folder_b;
 
+            // Both threads share the exclude list. Its cache is filled here, before they start, so
+            // that neither reads it while the other is still filling it.
+            _exclude_list.FillCache();
+
             // read both folders
             try
             {
@@ -891,6 +895,9 @@ namespace SimpleSync
                     _thread.Abort();
                     // we must wait for the thread to complete before freeing any memory it has access to
                     _thread.Join();
+                    // Calls that the thread had already handed over through Invoke run now, so that
+                    // Clear below also removes the rows they add.
+                    Application.DoEvents();
                     _thread = null;
                 }
 
