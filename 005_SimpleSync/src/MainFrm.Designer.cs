@@ -30,6 +30,8 @@ namespace SimpleSync
         private System.Windows.Forms.DataGridViewTextBoxColumn _actions_explanation_column;
         private System.Windows.Forms.ToolStripMenuItem toolsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem optionsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private Sunisoft.IrisSkin.SkinEngine skinEngine1;
 
         /// <summary>
@@ -64,6 +66,8 @@ namespace SimpleSync
             this._exit_menu_item = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.optionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this._folder_a_label = new System.Windows.Forms.Label();
             this._folder_b_label = new System.Windows.Forms.Label();
             this._action_grid = new System.Windows.Forms.DataGridView();
@@ -151,7 +155,8 @@ namespace SimpleSync
             // 
             this._menu_strip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this._file_menu_item,
-            this.toolsToolStripMenuItem});
+            this.toolsToolStripMenuItem,
+            this.helpToolStripMenuItem});
             this._menu_strip.Location = new System.Drawing.Point(0, 0);
             this._menu_strip.Name = "_menu_strip";
             this._menu_strip.Size = new System.Drawing.Size(632, 24);
@@ -187,6 +192,21 @@ namespace SimpleSync
             this.optionsToolStripMenuItem.Size = new System.Drawing.Size(123, 22);
             this.optionsToolStripMenuItem.Text = "&Options...";
             this.optionsToolStripMenuItem.Click += new System.EventHandler(this.optionsToolStripMenuItem_Click);
+            // 
+            // helpToolStripMenuItem
+            // 
+            this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.aboutToolStripMenuItem});
+            this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
+            this.helpToolStripMenuItem.Size = new System.Drawing.Size(40, 20);
+            this.helpToolStripMenuItem.Text = "&Help";
+            // 
+            // aboutToolStripMenuItem
+            // 
+            this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+            this.aboutToolStripMenuItem.Size = new System.Drawing.Size(123, 22);
+            this.aboutToolStripMenuItem.Text = "&About...";
+            this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // 
             // _folder_a_label
             // 
