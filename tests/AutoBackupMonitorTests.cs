@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.ServiceProcess;
 using System.Threading;
 using AutoBackup;
 using Microsoft.Win32;
@@ -42,9 +41,7 @@ public class AutoBackupMonitorTests : IDisposable
 
     object Call(string method, params object[] args)
     {
-        MethodInfo m = typeof(AutoBackupMonitor).GetMethod(method, Private)
-            ?? typeof(ServiceBase).GetMethod(method, Private);
-        return m.Invoke(service, args);
+        return typeof(AutoBackupMonitor).GetMethod(method, Private).Invoke(service, args);
     }
 
     string Log(string name = "BackupLog") { return Path.Combine(install, "Logs", name); }
