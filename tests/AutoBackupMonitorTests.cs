@@ -63,7 +63,7 @@ public class AutoBackupMonitorTests : IDisposable
     void StartServiceAndWaitForFirstCheck()
     {
         Call("OnStart", new object[] { new string[0] });
-        Thread monitor = (Thread)typeof(AutoBackupMonitor).GetField("MonitorThread", Private).GetValue(service);
+        Thread monitor = PrivateField.Get<Thread>(service, "MonitorThread");
         DateTime waitingSince = DateTime.MaxValue;
         Assert.True(SpinWait.SpinUntil(() =>
         {

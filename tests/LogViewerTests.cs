@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using FileBackup;
 using Xunit;
@@ -33,19 +32,14 @@ public class LogViewerTests : IDisposable
         Directory.Delete(folder, true);
     }
 
-    static T Field<T>(LogViewer viewer, string name)
-    {
-        return (T)typeof(LogViewer).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
-    }
-
     [Fact]
     public void TheReportLinesLandInHeaderBodyAndFooter()
     {
         using (LogViewer viewer = new LogViewer())
         {
-            string header = Field<RichTextBox>(viewer, "header").Text;
-            string body = Field<RichTextBox>(viewer, "body").Text;
-            string footer = Field<RichTextBox>(viewer, "footer").Text;
+            string header = PrivateField.Get<RichTextBox>(viewer, "header").Text;
+            string body = PrivateField.Get<RichTextBox>(viewer, "body").Text;
+            string footer = PrivateField.Get<RichTextBox>(viewer, "footer").Text;
 
             Assert.Contains("Backup Status Report", header);
             Assert.Contains("Backup Date: 1/2/2026 03:04:05", header);
@@ -63,24 +57,24 @@ public class LogViewerTests : IDisposable
         File.WriteAllText(Path.Combine(folder, "Logs", "BackupLog.2"), FailedReport);
         using (LogViewer viewer = new LogViewer())
         {
-            ComboBox selector = Field<ComboBox>(viewer, "logSelector");
+            ComboBox selector = PrivateField.Get<ComboBox>(viewer, "logSelector");
             Assert.Equal(new[] { "BackupLog", "BackupLog.2" }, selector.Items.Cast<string>().OrderBy(s => s, StringComparer.Ordinal));
 
             selector.SelectedItem = "BackupLog.2";
 
-            Assert.Contains("Backup Date: 9/8/2026 07:06:05", Field<RichTextBox>(viewer, "header").Text);
-            Assert.Contains("COPY ERROR on File:  C:\\Data\\open.doc", Field<RichTextBox>(viewer, "body").Text);
-            string footer = Field<RichTextBox>(viewer, "footer").Text;
+            Assert.Contains("Backup Date: 9/8/2026 07:06:05", PrivateField.Get<RichTextBox>(viewer, "header").Text);
+            Assert.Contains("COPY ERROR on File:  C:\\Data\\open.doc", PrivateField.Get<RichTextBox>(viewer, "body").Text);
+            string footer = PrivateField.Get<RichTextBox>(viewer, "footer").Text;
             Assert.Contains("Backup did not complete successfully", footer);
             Assert.Contains("There were 1 files that were not backed up.", footer);
-            // The two lines after the count are the list of files that were not backed up.
+            // After the count (and past NOTE:), two lines are joined on one line of the footer.
             Assert.Contains("This was probably due to open files. Before running FileBackup, close them.", footer);
             Assert.DoesNotContain("A third line.", footer);
-            Assert.Contains("A third line.", Field<RichTextBox>(viewer, "body").Text);
+            Assert.Contains("A third line.", PrivateField.Get<RichTextBox>(viewer, "body").Text);
 
             selector.SelectedItem = "BackupLog";
 
-            Assert.Contains("Backup Date: 1/2/2026 03:04:05", Field<RichTextBox>(viewer, "header").Text);
+            Assert.Contains("Backup Date: 1/2/2026 03:04:05", PrivateField.Get<RichTextBox>(viewer, "header").Text);
         }
     }
 }

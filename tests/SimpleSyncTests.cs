@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -11,7 +10,6 @@ using Xunit;
 
 public class SimpleSyncTests : IDisposable
 {
-    const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
     static readonly string Arrow = "A \u2192 B", BackArrow = "A \u2190 B";
 
     readonly string root = TempFolder.Create();
@@ -54,7 +52,7 @@ public class SimpleSyncTests : IDisposable
         return form;
     }
 
-    T Get<T>(string name) { return (T)typeof(MainFrm).GetField(name, Private).GetValue(form); }
+    T Get<T>(string name) { return PrivateField.Get<T>(form, name); }
 
     void Click(string name) { Get<ToolStripItem>(name).PerformClick(); }
 
@@ -92,8 +90,6 @@ public class SimpleSyncTests : IDisposable
         };
         timer.Start();
     }
-
-    static T Field<T>(Form owner, string name) { return (T)owner.GetType().GetField(name, Private).GetValue(owner); }
 
     [Fact]
     public void CompareIsEnabledOnlyForTwoExistingDifferentFolders()
@@ -201,10 +197,10 @@ public class SimpleSyncTests : IDisposable
 
         WhenOpen(f => f is Options, options =>
         {
-            DataGridView grid = Field<DataGridView>(options, "_patterns_grid");
+            DataGridView grid = PrivateField.Get<DataGridView>(options, "_patterns_grid");
             grid.Rows.Add("thumbs.db", false);
             grid.Rows.Add("^tmp_", true);
-            Field<Button>(options, "_ok_btn").PerformClick();
+            PrivateField.Get<Button>(options, "_ok_btn").PerformClick();
         });
         Click("optionsToolStripMenuItem");
         Run("_compare_btn");
@@ -218,10 +214,10 @@ public class SimpleSyncTests : IDisposable
         int shownRows = 0;
         WhenOpen(f => f is Options, options =>
         {
-            DataGridView grid = Field<DataGridView>(options, "_patterns_grid");
+            DataGridView grid = PrivateField.Get<DataGridView>(options, "_patterns_grid");
             shownRows = grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
             grid.Rows.RemoveAt(0);
-            Field<Button>(options, "_cancel_btn").PerformClick();
+            PrivateField.Get<Button>(options, "_cancel_btn").PerformClick();
         });
         Click("optionsToolStripMenuItem");
         Assert.Equal(2, shownRows);
