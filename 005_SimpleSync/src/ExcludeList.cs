@@ -76,8 +76,12 @@ namespace SimpleSync
 		/// </summary>
 		public bool Exclude( string pattern )
 		{
-			// fill the cache if it's empty
-			if( _regex_patterns_cache == null ) FillCache();
+			// fill the cache if it's empty; the lock keeps a second thread from reading it while the
+			// first is still filling it
+			lock( _patterns )
+			{
+				if( _regex_patterns_cache == null ) FillCache();
+			}
 			
 			foreach( string p in _simple_patterns_cache )
 			{

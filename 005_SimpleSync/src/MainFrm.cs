@@ -503,10 +503,6 @@ namespace SimpleSync
             folder_b_args._form = this;
             folder_b_args._path = folder_b;
 
-            // Both threads share the exclude list. Its cache is filled here, before they start, so
-            // that neither reads it while the other is still filling it.
-            _exclude_list.FillCache();
-
             // read both folders
             try
             {
