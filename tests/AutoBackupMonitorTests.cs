@@ -86,7 +86,7 @@ public class AutoBackupMonitorTests : IDisposable
         string report = File.ReadAllText(Log());
         Assert.Contains("Backup Status Report", report);
         Assert.Contains("\nAutoBackup is not running. As a result", report);
-        Assert.Equal("earlier report\n", File.ReadAllText(Log("BackupLog.2")));
+        Assert.Equal("earlier report\n", File.ReadAllText(Log("BackupLog.1")));
     }
 
     [Fact]
@@ -151,7 +151,7 @@ public class AutoBackupMonitorTests : IDisposable
         Call("NotifyUser");
 
         Assert.Equal(first, File.ReadAllText(Log()));
-        Assert.False(File.Exists(Log("BackupLog.2")));
+        Assert.False(File.Exists(Log("BackupLog.1")));
     }
 
     [Fact]
@@ -160,15 +160,15 @@ public class AutoBackupMonitorTests : IDisposable
         WriteProfile(ValidProfile);
         Assert.True((bool)Call("ValidConfig"));
         Directory.CreateDirectory(Path.Combine(install, "Logs"));
-        foreach (string name in new[] { "BackupLog", "BackupLog.2", "BackupLog.3", "BackupLog.4" })
+        foreach (string name in new[] { "BackupLog", "BackupLog.1", "BackupLog.2", "BackupLog.3", "BackupLog.4" })
             File.WriteAllText(Log(name), name);
 
         Call("RotateLogs");
 
-        Assert.Equal("BackupLog", File.ReadAllText(Log("BackupLog.2")));
+        Assert.Equal("BackupLog", File.ReadAllText(Log("BackupLog.1")));
+        Assert.Equal("BackupLog.1", File.ReadAllText(Log("BackupLog.2")));
         Assert.Equal("BackupLog.2", File.ReadAllText(Log("BackupLog.3")));
         Assert.Equal("BackupLog.3", File.ReadAllText(Log("BackupLog.4")));
-        Assert.False(File.Exists(Log("BackupLog.1")));
     }
 
     [Fact]

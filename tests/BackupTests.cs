@@ -62,7 +62,7 @@ public class BackupTests : IDisposable
         Assert.StartsWith("Backup Status Report", report);
         Assert.Contains("Total Number of Files Backed Up: 2", report);
         Assert.Contains("Backup completed successfully", report);
-        Assert.Equal("earlier report\n", Read("Logs/BackupLog.2"));
+        Assert.Equal("earlier report\n", Read("Logs/BackupLog.1"));
         Assert.False(File.Exists(stale));
         Assert.Contains("Time after Backup:", Read("Diags/Backup.diag"));
         Assert.Empty(errors);
@@ -103,7 +103,7 @@ public class BackupTests : IDisposable
 
         Assert.Equal(0, backup.BackupListCount);
         Assert.Contains("Total Number of Files Backed Up: 1", Read("Logs/BackupLog"));
-        Assert.Contains("Total Number of Files Backed Up: 1", Read("Logs/BackupLog.2"));
+        Assert.Contains("Total Number of Files Backed Up: 1", Read("Logs/BackupLog.1"));
     }
 
     [Fact]

@@ -263,7 +263,7 @@ namespace AutoBackup
                         //Keep last Backup
                         if (System.IO.File.Exists(installPath + "\\Logs\\BackupLog"))
                         {
-                            System.IO.File.Copy(installPath + "\\Logs\\BackupLog", installPath + "\\Logs\\BackupLog." + (i + 1));
+                            System.IO.File.Copy(installPath + "\\Logs\\BackupLog", installPath + "\\Logs\\BackupLog." + i);
                         }
                     }
                 }

@@ -492,7 +492,7 @@ namespace FileBackup
 
 
     /// <summary>
-    /// Shifts BackupLog.1..3 up by one, dropping .4, then copies the current BackupLog to .2; the
+    /// Shifts BackupLog.1..3 up by one, dropping .4, then copies the current BackupLog to .1; the
     /// new BackupLog is written fresh by StartBackup.
     /// </summary>
     private void RotateLogs(){
@@ -510,7 +510,7 @@ namespace FileBackup
 				  }
 				  if (i == 1 && System.IO.File.Exists(iPath+"\\Logs\\BackupLog"))
 					  System.IO.File.Copy(iPath+"\\Logs\\BackupLog", 
-              iPath+"\\Logs\\BackupLog."+(i+1));
+              iPath+"\\Logs\\BackupLog."+i);
 			  }
 		  }
     }
