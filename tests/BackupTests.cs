@@ -107,6 +107,19 @@ public class BackupTests : IDisposable
     }
 
     [Fact]
+    public void LogsAndDiagsGoToTheInstallFolderFromAnotherCurrentFolder()
+    {
+        // A sibling of the install folder, so that "..\src" still names the sources.
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(root, "elsewhere")).FullName);
+
+        NewBackup("FILE: ..\\src\\a.txt\nDEST: " + dest + "\n").StartBackup();
+
+        Assert.Contains("Total Number of Files Backed Up: 1", Read("Logs/BackupLog"));
+        Assert.Contains("Time after Backup:", Read("Diags/Backup.diag"));
+        Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(root, "elsewhere")));
+    }
+
+    [Fact]
     public void WithoutADestLineThePassEndsAfterItsError()
     {
         NewBackup("FOLDER: ..\\src\nBACKUP DAILY 02:00\n").StartBackup();

@@ -95,17 +95,15 @@ namespace FileBackup
 			long timeMin = 0;
 			bool driveOffline=false;
 			bool skipReport = false;
-			// These checks use paths relative to the current directory, while the writers below
-			// use iPath, so both only agree when the process runs from the install folder.
-			bool dirExists = System.IO.Directory.Exists(@"Diags");
+			bool dirExists = System.IO.Directory.Exists(iPath + "\\Diags");
 			if (!dirExists) {
-			  System.IO.Directory.CreateDirectory(@"Diags");
+			  System.IO.Directory.CreateDirectory(iPath + "\\Diags");
       }
 		 	bdiag = new StreamWriter(iPath + "\\Diags\\Backup.diag");
 
-			dirExists = System.IO.Directory.Exists(@"Logs");
+			dirExists = System.IO.Directory.Exists(iPath + "\\Logs");
 			if (!dirExists) {
-			  System.IO.Directory.CreateDirectory(@"Logs");
+			  System.IO.Directory.CreateDirectory(iPath + "\\Logs");
       }
 		  // Rotation must happen before the new writer opens BackupLog, or the previous run's log
 		  // would be truncated before it is copied.
@@ -334,7 +332,7 @@ namespace FileBackup
 									copyError = RecursiveCopy(childNode, type);
 									if (copyError)
 									{
-										return false;
+										return true;
 									}
 								}
 							}
@@ -348,7 +346,7 @@ namespace FileBackup
 							}
 							catch(Exception e)
 							{
-								bdiag.WriteLine("RecursiveCopy Exception", e.Message);
+								bdiag.WriteLine("RecursiveCopy Exception: {0}", e.Message);
 							}
 						}
 						break;
@@ -380,8 +378,8 @@ namespace FileBackup
 										// Hidden or read-only targets are cleared first because
 										// File.Copy with overwrite fails on a read-only
 										// destination.
-										if ((destFileAttributes & FileAttributes.Hidden | 
-                          FileAttributes.ReadOnly) != 0)
+										if ((destFileAttributes & (FileAttributes.Hidden | 
+                          FileAttributes.ReadOnly)) != 0)
 										{	
 											SetNormalFileAttribute(destPath);
 											readOnly = true;
@@ -439,20 +437,26 @@ namespace FileBackup
 									fileCount = fileCount + 1;
 								}
 							}
-							catch (System.IO.IOException)
+							catch (System.IO.IOException e) when (!(e is System.IO.DriveNotFoundException))
 							{
 								// An IO failure, typically a locked file, is counted and logged
-								// but does not stop the pass.
+								// but does not stop the pass. A missing drive goes on to the outer
+								// handler, which ends the pass.
 								copyError = true;
 								errorCount = errorCount + 1;
 							}
-							catch (UnauthorizedAccessException e)
+							catch (UnauthorizedAccessException)
 							{
-
+								// Counted and logged like an IO failure, so the report does not
+								// claim success.
+								copyError = true;
+								errorCount = errorCount + 1;
 							}
 							catch(Exception e)
 							{
-								bdiag.WriteLine("RecursiveCopy Exception", e.Message);
+								bdiag.WriteLine("RecursiveCopy Exception: {0}", e.Message);
+								copyError = true;
+								errorCount = errorCount + 1;
 							}
 							if (copyError)
 							{
@@ -552,8 +556,8 @@ namespace FileBackup
 		}
 
 		/// <summary>
-		/// Walks the destination tree. A file is deleted when its relative path is missing on any
-		/// listed drive, so with several drives a file existing on only one of them is removed.
+		/// Walks the destination tree. A file is deleted when its relative path is missing on every
+		/// listed drive, so with several drives a file existing on one of them is kept.
 		/// </summary>
 		private void ProcessDestFiles(DirectoryInfo folder, ArrayList driveLetters)
 		{
@@ -571,18 +575,23 @@ namespace FileBackup
 					// Relative path after the destination prefix; the comparison path is built as
 					// letter + ":\" + that remainder.
 					sPathSub = destFiles[i].FullName.Remove(0, backupDest.Length);
+					// The copy is kept while its source exists on any listed drive.
+					bool sourceExists = false;
 					foreach(string dletter in driveLetters)
 					{
 						sRootPath = dletter + ":\\" + sPathSub;
+						if (File.Exists(sRootPath))
+							sourceExists = true;
+					}
 
-						if (File.Exists(sRootPath) == false)
+					if (sourceExists == false)
+					{
+						if (File.Exists(destFiles[i].FullName) == true)
 						{
-							if (File.Exists(destFiles[i].FullName) == true)
-							{
-								// Attributes are reset first so read-only copies can be deleted.
-								SetNormalFileAttribute(destFiles[i].FullName);
-								try{
-									File.Delete(destFiles[i].FullName);
+							// Attributes are reset first so read-only copies can be deleted.
+							SetNormalFileAttribute(destFiles[i].FullName);
+							try{
+								File.Delete(destFiles[i].FullName);
                 }
                 catch(UnauthorizedAccessException e1)
                 {
@@ -592,19 +601,13 @@ namespace FileBackup
                 {
                   EventLog.WriteEntry("Backup", "ERROR in ProcessDestFiles:  File Deletion:  " + e2.Message);
                 }
-								if (uInterface){
-									StatusEventParams sep1 = new StatusEventParams(2, 
+							if (uInterface){
+								StatusEventParams sep1 = new StatusEventParams(2, 
                     destFiles[i].FullName );
-					        OnStatusEvent(sep1);
+				        OnStatusEvent(sep1);
                 }
-								ddiag.WriteLine("DEST File DELETED: " + destFiles[i].FullName.ToString());
-							}
+							ddiag.WriteLine("DEST File DELETED: " + destFiles[i].FullName.ToString());
 						}
-
-
-
-
-
 					}
 				}
 
@@ -619,24 +622,27 @@ namespace FileBackup
 				}
 
 				//Delete the dest directory if the corresponding directory in
-				//any of the drives in the backup profile doesn't exist
-
+				//none of the drives in the backup profile exists
+				string dirSubPath = folder.FullName.Remove(0, backupDest.Length);
+				bool sourceDirExists = false;
 				foreach(string dletter in driveLetters)
 				{
-					string dirSubPath = folder.FullName.Remove(0, backupDest.Length);
 					sRootPath = dletter + ":\\" + dirSubPath;
+					if (Directory.Exists(sRootPath))
+						sourceDirExists = true;
+				}
 
-					// A folder is removed only if it had no files, its source path is missing, and
-					// it is now empty.
-					if ((destFiles.Length < 1) && (Directory.Exists(sRootPath) == false))
+				// A folder is removed only if it had no files, its source path is missing, and
+				// it is now empty.
+				if ((destFiles.Length < 1) && (sourceDirExists == false))
+				{
+					string[] folderContents = Directory.GetFileSystemEntries(folder.FullName);
+
+					if (folderContents.Length <= 0)
 					{
-						string[] folderContents = Directory.GetFileSystemEntries(folder.FullName);
-
-						if (folderContents.Length <= 0)
-						{
-							ddiag.WriteLine("Folder Delete Start: " + folder.FullName);
+						ddiag.WriteLine("Folder Delete Start: " + folder.FullName);
               try{
-							  Directory.Delete(folder.FullName);
+						  Directory.Delete(folder.FullName);
               }
               catch (IOException e3)
               {
@@ -645,14 +651,13 @@ namespace FileBackup
                   "Deletion failed DAMN!" + e3.Message);
               }
 
-							if (uInterface){
-								StatusEventParams sep1 = new StatusEventParams (2, 
+						if (uInterface){
+							StatusEventParams sep1 = new StatusEventParams (2, 
                   folder.FullName);
-								OnStatusEvent(sep1);
+							OnStatusEvent(sep1);
               }
 
-							ddiag.WriteLine("Folder Deleted: " + folder.FullName);
-						}
+						ddiag.WriteLine("Folder Deleted: " + folder.FullName);
 					}
 				}
 			}

@@ -21,7 +21,7 @@ namespace FileBackupExample
             }
             string folder = Path.GetFullPath(args[0]);
             // The engine reads BkupProfile.bpf from the install folder and writes Logs and Diags
-            // there, partly through paths relative to the current folder.
+            // there; the LogViewer reads Logs relative to the current folder.
             Directory.SetCurrentDirectory(folder);
 
             if (args.Length > 1 && args[1] == "browse")
