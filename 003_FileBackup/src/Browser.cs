@@ -109,8 +109,12 @@ namespace FileBackup
         /// </remarks>
         private void Button1Click(object sender, EventArgs e)
         {
-            // Stores the full path of the selected node; this assumes a node is selected when
-            // Continue is clicked.
+            // Continue does nothing until a node is selected.
+            if (folderTree.SelectedNode == null)
+            {
+                return;
+            }
+            // Stores the full path of the selected node.
             destFolder = folderTree.SelectedNode.FullPath; 
             // Raises the event with the chosen path before the form is disposed.
             destFolderSelectedHandler.Invoke(this, destFolder);          
@@ -135,10 +139,10 @@ namespace FileBackup
                 // "C:\Windows\Microsoft.NET\Framework\" gives "C:".
                 installroot = (string)netFrmKey.GetValue("InstallRoot");
                 installroot = installroot.Substring(0,2);
+                netFrmKey.Close();
             }
 
             // The keys are closed in the reverse of the order they were opened.
-            netFrmKey.Close();
             msKey.Close();
             softwareKey.Close();
            
