@@ -177,7 +177,7 @@ public class FolderTree : TreeView
 			CheckChildren (e.Node);
 
 			// Issue 2: check if the clicked node's parents need to be checked just due to the fact that they were indeed checked
-			if (e.Node.Level > 2)
+			if (e.Node.Level > 0)
 				CheckParents(e.Node);
             
 			ToggleAfterCheckEvent (ON);
