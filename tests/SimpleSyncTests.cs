@@ -164,6 +164,49 @@ public class SimpleSyncTests : IDisposable
     }
 
     [Fact]
+    public void AStepThatFailsIsMarkedAndTheOthersGoOn()
+    {
+        Write("A/first.txt", "1");
+        Write("A/second.txt", "2");
+        Open();
+        SetFolders(a, b);
+        Run("_compare_btn");
+        // The file appears in B after the compare, so its create step cannot copy over it.
+        Write("B/first.txt", "made meanwhile");
+
+        Run("_sync_btn");
+
+        Assert.Equal("made meanwhile", File.ReadAllText(Path.Combine(b, "first.txt")));
+        Assert.Equal("2", File.ReadAllText(Path.Combine(b, "second.txt")));
+        DataGridViewRowCollection rows = Get<DataGridView>("_action_grid").Rows;
+        Assert.Equal(Color.FromArgb(255, 110, 110), rows[0].DefaultCellStyle.BackColor);
+        Assert.Equal(Color.FromArgb(210, 255, 210), rows[1].DefaultCellStyle.BackColor);
+        Assert.Equal(new[] { Path.Combine(b, "first.txt") + " | Access denied" }, Rows("_msg_grid"));
+    }
+
+    [Fact]
+    public void AFolderThatVanishesDuringTheCompareIsReported()
+    {
+        Directory.CreateDirectory(Path.Combine(a, "one", "inner"));
+        Directory.CreateDirectory(Path.Combine(a, "two", "inner"));
+        // The folder read first is excluded, so the thread that reads A waits to hand over that
+        // message; meanwhile the other folder is deleted.
+        string[] names = Directory.GetFileSystemEntries(a).Select(Path.GetFileName).ToArray();
+        Open();
+        SetFolders(a, b);
+        Get<ExcludeList>("_exclude_list").Add(names[0], false);
+
+        Get<Button>("_compare_btn").PerformClick();
+        Thread.Sleep(500);
+        Directory.Delete(Path.Combine(a, names[1]), true);
+        Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return Get<Thread>("_thread") == null; }, 20000));
+
+        Assert.Equal(new[] {
+            Path.Combine(a, names[0]) + " | File was on the exclusion list.",
+            Path.Combine(a, names[1]) + " | Access denied" }, Rows("_msg_grid"));
+    }
+
+    [Fact]
     public void AbortStopsARunningCompare()
     {
         Write("A/one.txt", "1");
@@ -176,6 +219,19 @@ public class SimpleSyncTests : IDisposable
         Get<Button>("_compare_btn").PerformClick();
         Thread.Sleep(500);
         Assert.True(Get<Button>("_abort_btn").Enabled);
+        Get<Button>("_abort_btn").PerformClick();
+        for (int i = 0; i < 10; i++) Application.DoEvents();
+
+        Assert.Null(Get<Thread>("_thread"));
+        Assert.Empty(Rows("_action_grid"));
+        Assert.Equal(new[] { "[None] | Abort button was pressed." }, Rows("_msg_grid"));
+        Assert.True(Get<Button>("_compare_btn").Enabled);
+
+        // Here a folder thread waits to hand over an exclusion message, while the compare thread
+        // waits for the folder threads.
+        Get<ExcludeList>("_exclude_list").Add("one.txt", false);
+        Get<Button>("_compare_btn").PerformClick();
+        Thread.Sleep(500);
         Get<Button>("_abort_btn").PerformClick();
         for (int i = 0; i < 10; i++) Application.DoEvents();
 

@@ -19,7 +19,7 @@ namespace SimpleSync
 		public List<Pair<string, bool>> Patterns
 		{ 
 			get { return _patterns; }
-			set { _patterns = value; }
+			set { _patterns = value; ClearCache(); }
 		}
 		
 		public ExcludeList() { }

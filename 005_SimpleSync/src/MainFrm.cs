@@ -147,10 +147,13 @@ namespace SimpleSync
         private void MainFrm_FormClosing(object sender, FormClosingEventArgs e)
         {
             Microsoft.Win32.RegistryKey key = Application.UserAppDataRegistry;
-            key.SetValue("Width", Width, Microsoft.Win32.RegistryValueKind.DWord);
-            key.SetValue("Height", Height, Microsoft.Win32.RegistryValueKind.DWord);
-            key.SetValue("Location.X", Location.X, Microsoft.Win32.RegistryValueKind.DWord);
-            key.SetValue("Location.Y", Location.Y, Microsoft.Win32.RegistryValueKind.DWord);
+            // A minimized window reports a placeholder position and size, so the bounds that it
+            // is restored to are kept instead.
+            Rectangle bounds = (WindowState == FormWindowState.Minimized) ? RestoreBounds : Bounds;
+            key.SetValue("Width", bounds.Width, Microsoft.Win32.RegistryValueKind.DWord);
+            key.SetValue("Height", bounds.Height, Microsoft.Win32.RegistryValueKind.DWord);
+            key.SetValue("Location.X", bounds.X, Microsoft.Win32.RegistryValueKind.DWord);
+            key.SetValue("Location.Y", bounds.Y, Microsoft.Win32.RegistryValueKind.DWord);
             key.SetValue("SplitterDistance", _split_container.SplitterDistance, Microsoft.Win32.RegistryValueKind.DWord);
 
             SaveComboHistory(_folder_a_combo, "folder_a_choices");
@@ -201,6 +204,7 @@ namespace SimpleSync
             {
                 folder_key.SetValue(i.ToString(), list[i]);
             }
+            folder_key.Close();
         }
 
         /// <summary>
@@ -224,6 +228,7 @@ namespace SimpleSync
                     String v = (String)folder_key.GetValue(value_names[i]);
                     result.Add(v);
                 }
+                folder_key.Close();
             }
             return result;
         }
@@ -239,6 +244,7 @@ namespace SimpleSync
             {
                 folder_key.SetValue(i.ToString(), (String)combo.Items[i]);
             }
+            folder_key.Close();
         }
 
         /// <summary>
@@ -442,8 +448,8 @@ namespace SimpleSync
 
         /// <summary>
         /// Returns the sorted children of a directory, keyed by name. It returns null for a file
-        /// and for a directory whose listing was denied. Callers rely on null meaning "no children
-        /// known", which is different from an empty folder.
+        /// and for a directory whose listing was denied or failed. Callers rely on null meaning "no
+        /// children known", which is different from an empty folder.
         /// </summary>
         private SortedList<String, FileSystemInfoTree> ReadChildNodes(PathTraverseArgs args, FileSystemInfo root)
         {
@@ -476,7 +482,7 @@ namespace SimpleSync
                     return children;
                 }
             }
-            catch (UnauthorizedAccessException)
+            catch (Exception e) when (e is UnauthorizedAccessException || e is IOException)
             {
                 Error error = new Error(root.FullName, ErrorReason.AccessDenied);
                 args._form.Invoke(args._form._add_error, error);
@@ -508,6 +514,10 @@ namespace SimpleSync
             {
                 folder_a_thread.Start(folder_a_args);
                 folder_b_thread.Start(folder_b_args);
+                // Waiting here, and not only in finally, lets an Abort reach this thread: an abort
+                // is held back while a finally block runs.
+                folder_a_thread.Join();
+                folder_b_thread.Join();
             }
             catch (ThreadAbortException)
             {
@@ -817,7 +827,7 @@ namespace SimpleSync
 
                     args._form.Invoke(args._form._action_done, i, true);
                 }
-                catch (UnauthorizedAccessException)
+                catch (Exception e) when (e is UnauthorizedAccessException || e is IOException)
                 {
                     // The destination is reported because the copy or folder creation failed
                     // there. The row is still marked failed and the loop carries on with the next
@@ -875,7 +885,7 @@ namespace SimpleSync
             int first_displayed_row = _action_grid.FirstDisplayedScrollingRowIndex;
             int num_displayed_rows = _action_grid.DisplayedRowCount(false);
             // The grid is scrolled only when the finished row is outside the visible range.
-            if (actionIndex < first_displayed_row || actionIndex > first_displayed_row + num_displayed_rows)
+            if (actionIndex < first_displayed_row || actionIndex >= first_displayed_row + num_displayed_rows)
             {
                 _action_grid.FirstDisplayedScrollingRowIndex = actionIndex;
             }
