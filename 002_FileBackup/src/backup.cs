@@ -437,18 +437,15 @@ namespace FileBackup
 									fileCount = fileCount + 1;
 								}
 							}
-							catch (System.IO.IOException e) when (!(e is System.IO.DriveNotFoundException))
+							catch (System.IO.DriveNotFoundException)
 							{
-								// An IO failure, typically a locked file, is counted and logged
-								// but does not stop the pass. A missing drive goes on to the outer
-								// handler, which ends the pass.
-								copyError = true;
-								errorCount = errorCount + 1;
+								// A missing drive goes on to the outer handler, which ends the pass.
+								throw;
 							}
-							catch (UnauthorizedAccessException)
+							catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
 							{
-								// Counted and logged like an IO failure, so the report does not
-								// claim success.
+								// An IO failure, typically a locked file, or a refused copy is
+								// counted and logged but does not stop the pass.
 								copyError = true;
 								errorCount = errorCount + 1;
 							}
