@@ -213,32 +213,28 @@ public class SimpleSyncTests : IDisposable
         Write("A/two.txt", "2");
         Open();
         SetFolders(a, b);
+        void CompareThenAbort()
+        {
+            Get<Button>("_compare_btn").PerformClick();
+            Thread.Sleep(500);
+            Assert.True(Get<Button>("_abort_btn").Enabled);
+            Get<Button>("_abort_btn").PerformClick();
+            for (int i = 0; i < 10; i++) Application.DoEvents();
+
+            Assert.Null(Get<Thread>("_thread"));
+            Assert.Empty(Rows("_action_grid"));
+            Assert.Equal(new[] { "[None] | Abort button was pressed." }, Rows("_msg_grid"));
+            Assert.True(Get<Button>("_compare_btn").Enabled);
+        }
 
         // No messages are pumped, so the compare thread reads both folders and then waits to hand
         // over its first row.
-        Get<Button>("_compare_btn").PerformClick();
-        Thread.Sleep(500);
-        Assert.True(Get<Button>("_abort_btn").Enabled);
-        Get<Button>("_abort_btn").PerformClick();
-        for (int i = 0; i < 10; i++) Application.DoEvents();
-
-        Assert.Null(Get<Thread>("_thread"));
-        Assert.Empty(Rows("_action_grid"));
-        Assert.Equal(new[] { "[None] | Abort button was pressed." }, Rows("_msg_grid"));
-        Assert.True(Get<Button>("_compare_btn").Enabled);
+        CompareThenAbort();
 
         // Here a folder thread waits to hand over an exclusion message, while the compare thread
         // waits for the folder threads.
         Get<ExcludeList>("_exclude_list").Add("one.txt", false);
-        Get<Button>("_compare_btn").PerformClick();
-        Thread.Sleep(500);
-        Get<Button>("_abort_btn").PerformClick();
-        for (int i = 0; i < 10; i++) Application.DoEvents();
-
-        Assert.Null(Get<Thread>("_thread"));
-        Assert.Empty(Rows("_action_grid"));
-        Assert.Equal(new[] { "[None] | Abort button was pressed." }, Rows("_msg_grid"));
-        Assert.True(Get<Button>("_compare_btn").Enabled);
+        CompareThenAbort();
     }
 
     [Fact]
