@@ -182,7 +182,7 @@ namespace AutoBackup
         }
         private void NotifyUser()
         {
-            bool retResult = false;
+            bool reportExists = false;
 
             // When the current report already says the tool is not running, nothing is rotated or
             // rewritten, so repeated checks keep the first report and its timestamp.
@@ -195,14 +195,14 @@ namespace AutoBackup
                     string line = file.ReadLine();
                     if (line.StartsWith("AutoBackup is not running"))
                     {
-                        retResult = true;
+                        reportExists = true;
                         break;
                     }
                 }
                 file.Close();
             }
 
-            if (!retResult)
+            if (!reportExists)
             {
                 // Rotate existing logs
                 RotateLogs();

@@ -10,14 +10,14 @@ namespace FileBackup
     /// </summary>
     public class Browser : Form
     {      
-        private Button button1;
+        private Button continueButton;
         /// <summary>
         /// FileBackup's destination folder tree.
         /// </summary>
         private FolderTree folderTree;
 
         /// <summary>
-        /// Set by the method <code>Button1Click</code>.
+        /// Set by the method <code>ContinueButtonClick</code>.
         /// </summary>
         public string destFolder;
         private IContainer components;
@@ -63,7 +63,7 @@ namespace FileBackup
             components = new Container();
             TreeNode treeNode2 = new TreeNode("");
             folderTree = new FolderTree();
-            button1 = new Button();
+            continueButton = new Button();
             SuspendLayout();
             // 
             // folderTree
@@ -76,23 +76,23 @@ namespace FileBackup
             folderTree.TabIndex = 0;
             folderTree.CheckBoxes = false;
             // 
-            // button1
+            // continueButton
             // 
-            button1.Location = new System.Drawing.Point(171, 221);
-            button1.Name = "button1";
-            button1.Size = new System.Drawing.Size(75, 23);
-            button1.TabIndex = 1;
-            button1.Text = "Continue";
-            button1.UseCompatibleTextRendering = true;
-            button1.UseVisualStyleBackColor = true;
-            button1.Click += new EventHandler(Button1Click);
+            continueButton.Location = new System.Drawing.Point(171, 221);
+            continueButton.Name = "continueButton";
+            continueButton.Size = new System.Drawing.Size(75, 23);
+            continueButton.TabIndex = 1;
+            continueButton.Text = "Continue";
+            continueButton.UseCompatibleTextRendering = true;
+            continueButton.UseVisualStyleBackColor = true;
+            continueButton.Click += new EventHandler(ContinueButtonClick);
             // 
             // Browser
             // 
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new System.Drawing.Size(277, 266);
             StartPosition = FormStartPosition.CenterScreen;
-            Controls.Add(button1);
+            Controls.Add(continueButton);
             Controls.Add(folderTree);
             Name = "Browser";
             Text = "Browser";
@@ -107,7 +107,7 @@ namespace FileBackup
         /// Gets the full path of the selected node and assigns it to the field <code>destFolder</code>,
         /// raises the event and closes the form.
         /// </remarks>
-        private void Button1Click(object sender, EventArgs e)
+        private void ContinueButtonClick(object sender, EventArgs e)
         {
             // Continue does nothing until a node is selected.
             if (folderTree.SelectedNode == null)
@@ -157,7 +157,7 @@ namespace FileBackup
 
         /// <summary>
         /// Holds the subscribers. The event accessors below add to and remove from this field, and
-        /// Button1Click invokes it directly.
+        /// ContinueButtonClick invokes it directly.
         /// </summary>
         private destFolderSelectionHandler destFolderSelectedHandler;
 

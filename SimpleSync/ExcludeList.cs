@@ -74,7 +74,7 @@ namespace SimpleSync
 		/// Exact names are compared with ordinal, case-sensitive Equals. Regexes match anywhere in
 		/// the string unless they are anchored.
 		/// </summary>
-		public bool Exclude( string pattern )
+		public bool Exclude( string name )
 		{
 			// fill the cache if it's empty; the lock keeps a second thread from reading it while the
 			// first is still filling it
@@ -85,12 +85,12 @@ namespace SimpleSync
 			
 			foreach( string p in _simple_patterns_cache )
 			{
-				if( p.Equals( pattern ) ) return true;
+				if( p.Equals( name ) ) return true;
 			}
 			
 			foreach( Regex r in _regex_patterns_cache )
 			{
-				if( r.IsMatch( pattern ) ) return true;
+				if( r.IsMatch( name ) ) return true;
 			}
 			
 			return false;
