@@ -152,9 +152,8 @@ namespace FileBackup
 				logFile.WriteLine();
 
 				finish = System.DateTime.Now.Ticks;
-				// Ticks are 100 ns, so 10,000,000 ticks make one second; for example 1,250,000,000
-				// ticks give 125 seconds, logged as 2 minutes by integer division.
-				timeSec = (finish - start)/10000000L;
+				// For example 125 seconds are logged as 2 minutes by integer division.
+				timeSec = (finish - start)/TimeSpan.TicksPerSecond;
 				if (timeSec < 60) {
 					logFile.WriteLine("Backup run time: " + timeSec + " seconds");
         }

@@ -362,15 +362,15 @@ public class FolderTree : TreeView
 						// The match is on any part of the full path and is case-sensitive, so a
 						// folder whose name contains either text is hidden too.
 						if (s.Contains("System Volume Information") == false && s.Contains("Recycler") == false)
-			                myFolders.Add (new DirTreeNode(s, 1));
+			                myFolders.Add (new DirTreeNode(s, FOLDER));
 					}
 					else
-						myFiles.Add (new DirTreeNode(s, 2));
+						myFiles.Add (new DirTreeNode(s, FILE));
 				}
 
 				foreach(DirTreeNode n in myFolders)
 				{
-				   n.ImageIndex = 1;
+				   n.ImageIndex = FOLDER;
 					// New children take on the parent's check state. Because node.Nodes.Add comes
 					// after that, these changes happen before the node is in the tree.
 					if (node != null && node.Checked) 
@@ -383,7 +383,7 @@ public class FolderTree : TreeView
 				
 				foreach(DirTreeNode ln in myFiles)
 				{
-					ln.ImageIndex = 2;
+					ln.ImageIndex = FILE;
 					if (node != null && node.Checked) 
 						ln.Checked = true;
 					if (node != null && node.Checked == false) 
