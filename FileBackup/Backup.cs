@@ -95,14 +95,12 @@ namespace FileBackup
 			long timeMin = 0;
 			bool driveOffline=false;
 			bool skipReport = false;
-			bool dirExists = System.IO.Directory.Exists(iPath + "\\Diags");
-			if (!dirExists) {
+			if (!System.IO.Directory.Exists(iPath + "\\Diags")) {
 			  System.IO.Directory.CreateDirectory(iPath + "\\Diags");
       }
 		 	bdiag = new StreamWriter(iPath + "\\Diags\\Backup.diag");
 
-			dirExists = System.IO.Directory.Exists(iPath + "\\Logs");
-			if (!dirExists) {
+			if (!System.IO.Directory.Exists(iPath + "\\Logs")) {
 			  System.IO.Directory.CreateDirectory(iPath + "\\Logs");
       }
 		  // Rotation must happen before the new writer opens BackupLog, or the previous run's log
@@ -127,8 +125,7 @@ namespace FileBackup
 
 			if (driveOffline){
         if (uInterface){
-          ErrorEventParams ep = new ErrorEventParams("The Destination Drive must be offline. Backup could not proceed.");
-				  OnErrorEvent(ep);
+          OnErrorEvent(new ErrorEventParams("The Destination Drive must be offline. Backup could not proceed."));
         }
         else {
 				  logFile.WriteLine("The Destination Drive must be offline. Backup could not proceed.");
@@ -139,10 +136,8 @@ namespace FileBackup
       // Without a DEST line there is nothing to prune or report, so the pass ends here.
       if (!skipReport && backupDest != "") {
         if (uInterface){
-          StatusEventParams sep1 = new StatusEventParams(2, "");
-				  OnStatusEvent(sep1);
-				  StatusEventParams sep = new StatusEventParams(1, "Deleting old files");
-				  OnStatusEvent(sep);
+          OnStatusEvent(new StatusEventParams(2, ""));
+				  OnStatusEvent(new StatusEventParams(1, "Deleting old files"));
         }
 				DeleteOldDestFiles();
 
@@ -257,9 +252,8 @@ namespace FileBackup
 			else
 			{
 				if (uInterface){
-          ErrorEventParams epm = new ErrorEventParams("Backup Location not configured: A Backup cannot "
-            + "be performed. Set the Backup Location, Save the Backup Profile and try again.");
-				  OnErrorEvent(epm);
+          OnErrorEvent(new ErrorEventParams("Backup Location not configured: A Backup cannot "
+            + "be performed. Set the Backup Location, Save the Backup Profile and try again."));
         }
 				return false;
 			}
@@ -297,14 +291,12 @@ namespace FileBackup
 						if (Directory.Exists(srcNode))
 						{
 							if (uInterface){
-                StatusEventParams sep = new StatusEventParams(2, srcNode);
-							  OnStatusEvent(sep);
+                OnStatusEvent(new StatusEventParams(2, srcNode));
               }
 
 							// Check if the folder(directory) exists in the
 							// destination drive, if not create the directory
-							bool dirExists = System.IO.Directory.Exists(destPath);
-							if (!dirExists){
+							if (!System.IO.Directory.Exists(destPath)){
 								System.IO.Directory.CreateDirectory(destPath);
               }
 
@@ -339,7 +331,7 @@ namespace FileBackup
 							{
 
 							}
-							catch (UnauthorizedAccessException e1)
+							catch (UnauthorizedAccessException)
 							{
 
 							}
@@ -359,8 +351,7 @@ namespace FileBackup
 								// Check if the file exists in
 								// the destination drive and if it is older
 								// than the file to be backed up
-								bool fileExists = System.IO.File.Exists(destPath);
-								if (fileExists)
+								if (System.IO.File.Exists(destPath))
 								{
 									bdiag.WriteLine("SRC: " + srcNode + "  DEST: " + destPath);
 									FileInfo srcFileInfo = new FileInfo(srcNode);
@@ -385,11 +376,8 @@ namespace FileBackup
                     }
 
                     if (uInterface){
-									    StatusEventParams sep1 = new StatusEventParams(2, 
-                        srcNode);
-								      OnStatusEvent(sep1);
-									    ProgressEventParams pep = new ProgressEventParams(BACKUP);
-									    OnProgressEvent(pep);
+									    OnStatusEvent(new StatusEventParams(2, srcNode));
+									    OnProgressEvent(new ProgressEventParams(BACKUP));
                     }
 
 
@@ -424,11 +412,8 @@ namespace FileBackup
                   }
 
                   if (uInterface){
-									  StatusEventParams sep1 = new StatusEventParams(2,  
-                      srcNode);
-								    OnStatusEvent(sep1);
-									  ProgressEventParams pep = new ProgressEventParams(BACKUP);
-									  OnProgressEvent(pep);
+									  OnStatusEvent(new StatusEventParams(2, srcNode));
+									  OnProgressEvent(new ProgressEventParams(BACKUP));
                   }
 
 									System.IO.File.Copy(srcNode, destPath);
@@ -467,11 +452,11 @@ namespace FileBackup
 				}
 
 			}
-			catch (System.IO.DriveNotFoundException e)
+			catch (System.IO.DriveNotFoundException)
 			{
 				destFileError = true;
 			}
-			catch (System.IO.PathTooLongException e)
+			catch (System.IO.PathTooLongException)
 			{
 				logFile.WriteLine("COPY ERROR: Path too long:" + destPath);
 
@@ -484,9 +469,7 @@ namespace FileBackup
 		{
 
 
-			FileAttributes fa = FileAttributes.Normal;
-
-			File.SetAttributes(file, fa);
+			File.SetAttributes(file, FileAttributes.Normal);
 		}
 
 
@@ -563,9 +546,9 @@ namespace FileBackup
 
 			try
 			{
-				ddiag.WriteLine("Folder: " + folder.FullName.ToString());
+				ddiag.WriteLine("Folder: " + folder.FullName);
 				destFiles = folder.GetFiles();
-				ddiag.WriteLine("File Count: " + destFiles.Length.ToString());
+				ddiag.WriteLine("File Count: " + destFiles.Length);
 				for (int i = 0; i < destFiles.Length; i++)
 				{
 					// Relative path after the destination prefix; the comparison path is built as
@@ -598,11 +581,9 @@ namespace FileBackup
                   EventLog.WriteEntry("Backup", "ERROR in ProcessDestFiles:  File Deletion:  " + e2.Message);
                 }
 							if (uInterface){
-								StatusEventParams sep1 = new StatusEventParams(2, 
-                    destFiles[i].FullName );
-				        OnStatusEvent(sep1);
+								OnStatusEvent(new StatusEventParams(2, destFiles[i].FullName));
                 }
-							ddiag.WriteLine("DEST File DELETED: " + destFiles[i].FullName.ToString());
+							ddiag.WriteLine("DEST File DELETED: " + destFiles[i].FullName);
 						}
 					}
 				}
@@ -648,19 +629,17 @@ namespace FileBackup
               }
 
 						if (uInterface){
-							StatusEventParams sep1 = new StatusEventParams (2, 
-                  folder.FullName);
-							OnStatusEvent(sep1);
+							OnStatusEvent(new StatusEventParams(2, folder.FullName));
               }
 
 						ddiag.WriteLine("Folder Deleted: " + folder.FullName);
 					}
 				}
 			}
-			catch(UnauthorizedAccessException e1)
+			catch(UnauthorizedAccessException)
 			{
 			}
-			catch (AccessViolationException e2)
+			catch (AccessViolationException)
 			{
 			}
       catch (IOException e)

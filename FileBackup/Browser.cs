@@ -61,7 +61,6 @@ namespace FileBackup
         private void InitializeComponent()
         {
             components = new Container();
-            TreeNode treeNode2 = new TreeNode("");
             folderTree = new FolderTree();
             continueButton = new Button();
             SuspendLayout();

@@ -102,7 +102,7 @@ namespace FileBackup
             // 
             // selectLogText
             // 
-            selectLogText.Font = new Font("Tahoma", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            selectLogText.Font = new Font("Tahoma", 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
             selectLogText.ForeColor = SystemColors.ActiveCaption;
             selectLogText.Location = new System.Drawing.Point(227, 12);
             selectLogText.Name = "selectLogText";
@@ -268,14 +268,11 @@ namespace FileBackup
             if (Directory.Exists("Logs"))
             {
                 string[] logFiles = Directory.GetFileSystemEntries("Logs");
-                string logFormatted;
-
                 foreach (string log in logFiles)
                 {
                     // Removes the five-character "Logs\" prefix that GetFileSystemEntries adds,
                     // e.g. "Logs\BackupLog" becomes "BackupLog".
-                    logFormatted = log.Substring(5);
-                    logSelector.Items.Add(logFormatted);
+                    logSelector.Items.Add(log.Substring(5));
                 }
             }
         }

@@ -129,9 +129,8 @@ namespace SimpleSync
             }
             else
             {
-                Microsoft.Win32.RegistryKey root_key = Application.UserAppDataRegistry;
-                root_key.DeleteSubKeyTree("excluded_list_patterns");
-                root_key.DeleteSubKeyTree("excluded_list_regex_flags");
+                key.DeleteSubKeyTree("excluded_list_patterns");
+                key.DeleteSubKeyTree("excluded_list_regex_flags");
             }
 
             _split_container.SplitterDistance = (int)key.GetValue("SplitterDistance", 90);
@@ -225,8 +224,7 @@ namespace SimpleSync
                     {
                         MessageBox.Show("Unknown key encountered: " + folder_key + @"\" + value_names[i], "Registry error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
-                    String v = (String)folder_key.GetValue(value_names[i]);
-                    result.Add(v);
+                    result.Add((String)folder_key.GetValue(value_names[i]));
                 }
                 folder_key.Close();
             }
@@ -242,7 +240,7 @@ namespace SimpleSync
             Microsoft.Win32.RegistryKey folder_key = app_key.CreateSubKey(key_name);
             for (int i = 0; i < combo.Items.Count; ++i)
             {
-                folder_key.SetValue(i.ToString(), (String)combo.Items[i]);
+                folder_key.SetValue(i.ToString(), combo.Items[i]);
             }
             folder_key.Close();
         }
