@@ -91,8 +91,8 @@ namespace AutoBackup
                     while (!myFile.EndOfStream)
                     {
                         line = myFile.ReadLine();
-                        // Prefix matching is case-sensitive and ignores leading whitespace, so an
-                        // indented or lower-case line is not counted.
+                        // Prefix matching is case-sensitive and does not skip leading whitespace, so
+                        // an indented or lower-case line is not counted.
                         if (line.StartsWith("DEST:"))
                         {
                             hasDest = true;

@@ -173,10 +173,10 @@ public class FolderTree : TreeView
 			CheckedNodes.Add(e.Node); // if we are adding the parent here, we need to ensure that the parent's parent checks/unchecks accordingly
 			UncheckedNodes.Remove (e.Node);
 
-			// Issue 1: check the folder's children
+			// check the folder's children
 			CheckChildren (e.Node);
 
-			// Issue 2: check if the clicked node's parents need to be checked just due to the fact that they were indeed checked
+			// check if the clicked node's parents need to be checked just due to the fact that they were indeed checked
 			if (e.Node.Level > 0)
 				CheckParents(e.Node);
             
